@@ -25,7 +25,7 @@ public class C3_1 : Level
         // Ground and white are fetched from the Menu on the main camera, so both must exist before
         // this constructor runs.
         Transform Ground = Camera.main.GetComponent<Menu>().ground.transform;
-        GameObject white = Camera.main.GetComponent<Menu>().white;
+        Sprite white = Camera.main.GetComponent<Menu>().white;
 
         Init_L2C2_Orbit(0, R, new int[] { 2, 6, 8, 13 }, new Vector4[]
         {

@@ -36,7 +36,7 @@ public abstract class Level
     /// a material. colorSep holds cumulative end indices per colour, so its last entry is the piece
     /// count.
     /// </summary>
-    protected void InitOrbit(int id, float size, int[] colorSep, Vector4[] shaderInfo)
+    protected void InitOrbit(int id, float size, int[] colorSep, params Vector4[] shaderInfo)
     {
         orbits[id] = new Orbit();
         Material[] mats = new Material[colors.Length];

@@ -41,7 +41,7 @@ public class Orbit
                 next:;
             }
     }
-    public static IEnumerable<(Vector3, Quaternion)> FromCircle(Circle c, float r, float phase, float rot)
+    public static IEnumerable<(Vector3, Quaternion)> FromCircle(Circle c, float r, float phase = 0, float rot = 0)
     {
         for (int i = 0; i < c.sym; ++i)
             yield return (c.center + r * Tools.FromAngle(360 / c.sym * i + phase),
