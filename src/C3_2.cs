@@ -70,26 +70,27 @@ public class C3_2 : Level
     }
     public override bool Test(Piece p)
     {
-        // Orbits 1 and 2 are judged by orientation alone: solved when the local up axis points
-        // along -x.
-        if (p.orbitId == 2 || p.orbitId == 1)
+        // The fixed slab of orbit 2 always counts as placed. Orbit 1 is judged by orientation
+        // alone: solved when the local up axis points along -x.
+        if (p.orbitId == 2) return true;
+        if (p.orbitId == 1)
         { return Tools.IsClose(p.LocalRotation * Vector3.up, Vector3.left); }
         switch (p.colorId)
         {
             case 0:
                 return p.LocalPosition.x < -1.5f * x;
             case 1:
-                // Colours 1 and 2 sit in the left circle's band; the offset of plus or minus 0.2x
-                // away from distance 1 tells the two halves of a pair apart.
-                return p.LocalPosition.x < -0.5f * x && p.LocalPosition.x > -1.5f * x && Mathf.Abs(Mathf.Abs(p.LocalPosition.x - 0.2f * x) - 1) < 0.1f;
+                // Colours 1 and 2 sit in the left circle's band; z / x lies 1 away from 0.2 for
+                // colour 1 and 1 away from -0.2 for colour 2, which tells the two halves of a pair apart.
+                return p.LocalPosition.x < -0.5f * x && p.LocalPosition.x > -1.5f * x && Mathf.Abs(Mathf.Abs(p.LocalPosition.z / x - 0.2f) - 1) < 0.1f;
             case 2:
-                return p.LocalPosition.x < -0.5f * x && p.LocalPosition.x > -1.5f * x && Mathf.Abs(Mathf.Abs(p.LocalPosition.x + 0.2f * x) - 1) < 0.1f;
+                return p.LocalPosition.x < -0.5f * x && p.LocalPosition.x > -1.5f * x && Mathf.Abs(Mathf.Abs(p.LocalPosition.z / x + 0.2f) - 1) < 0.1f;
             case 3:
                 return p.LocalPosition.x < 0.5f * x && p.LocalPosition.x > -0.5f * x;
             case 4:
-                return p.LocalPosition.x < 1.5f * x && p.LocalPosition.x > 0.5f * x && Mathf.Abs(Mathf.Abs(p.LocalPosition.x - 0.2f * x) - 1) < 0.1f;
+                return p.LocalPosition.x < 1.5f * x && p.LocalPosition.x > 0.5f * x && Mathf.Abs(Mathf.Abs(p.LocalPosition.z / x - 0.2f) - 1) < 0.1f;
             case 5:
-                return p.LocalPosition.x < 1.5f * x && p.LocalPosition.x > 0.5f * x && Mathf.Abs(Mathf.Abs(p.LocalPosition.x + 0.2f * x) - 1) < 0.1f;
+                return p.LocalPosition.x < 1.5f * x && p.LocalPosition.x > 0.5f * x && Mathf.Abs(Mathf.Abs(p.LocalPosition.z / x + 0.2f) - 1) < 0.1f;
             default:
                 return p.LocalPosition.x > 1.5f * x;
         }

@@ -52,7 +52,7 @@ public class C4_2 : Level {
         orbits[1].Scramble = orbits[1].Solve;
         // Colour id 3 lies outside the three entries of colors, and Test accepts it
         // unconditionally.
-        orbits[1].pieces.Add(new Piece { colorId = 3, orbitId = 1, defaultPos = default, gameObject = p1_1 });
+        orbits[1].pieces.Add(new Piece { colorId = 3, orbitId = 1, defaultPos = (Vector3.zero, Quaternion.identity), gameObject = p1_1 });
 
         SetFaceAndLogo();
     }

@@ -28,7 +28,6 @@ public class Menu : MonoBehaviour
             (cIcon.transform as RectTransform).anchoredPosition = new Vector2(400 + 700 * i, 0);
             GameObject cPanel = new GameObject($"cPanel{i + 1}", typeof(RectTransform));
             cPanel.transform.SetParent(categories, false);
-            cPanel.SetActive(false);
             cIcon.GetComponent<Button>().onClick.AddListener(() => { cPanel.SetActive(true); scroll.gameObject.SetActive(false); });
             int info = PlayerPrefs.GetInt($"c{i}");
             for (int j = 0; j < nums[i]; ++j)
@@ -55,6 +54,7 @@ public class Menu : MonoBehaviour
                     b.GetComponent<Image>().material = orangeEntry;
                 }
             }
+            cPanel.SetActive(false);
             cIcon.transform.GetChild(0).GetComponent<Text>().text = $"Category {i + 1}";
             cIcon.transform.GetChild(1).GetComponent<Text>().text = categoryNames[i];
             cIcon.transform.GetChild(2).GetComponent<Text>().text = $"{stars[i]} / {nums[i]}";

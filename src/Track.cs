@@ -207,7 +207,7 @@ public class Slide : Track
 	{
 		if (!Test(from))
 			return -1;
-		return xPadding * 4 * Mathf.Abs(Vector3.Dot(direction, towards));
+		return xPadding * 4 * Mathf.Abs(Vector3.Dot(direction, towards.normalized));
 	}
 	public override void Move(IEnumerable<Transform> ts, Vector3 from, Vector3 to)
 	{
