@@ -158,7 +158,7 @@ public class Commands
             for (int i = 0; i < ground.childCount; i++)
             {
                 Transform p = ground.GetChild(i);
-                Color c = (p.GetComponent<Renderer>()?.material ?? new Material(null)).color;
+                Color c = p.GetComponent<Renderer>().material.color;
                 Vector3 xAxis = p.localRotation * Vector3.right;
                 Console.WriteLine($"  {p.name} #{(int)(c.r * 255):X2}{(int)(c.g * 255):X2}{(int)(c.b * 255):X2}"
                     + $" x={p.localPosition.x:F2} z={p.localPosition.z:F2} angle={Mathf.Atan2(xAxis.z, xAxis.x) * Mathf.Rad2Deg:F0}");

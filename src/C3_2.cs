@@ -80,8 +80,8 @@ public class C3_2 : Level
             case 0:
                 return p.LocalPosition.x < -1.5f * x;
             case 1:
-                // Colours 1 and 2 sit in the left circle's band; z / x lies 1 away from 0.2 for
-                // colour 1 and 1 away from -0.2 for colour 2, which tells the two halves of a pair apart.
+                // Colours 1 and 2 sit in the left circle's band; z / x lying 1 away from 0.2 for
+                // colour 1, or from -0.2 for colour 2, tells the two halves of a pair apart.
                 return p.LocalPosition.x < -0.5f * x && p.LocalPosition.x > -1.5f * x && Mathf.Abs(Mathf.Abs(p.LocalPosition.z / x - 0.2f) - 1) < 0.1f;
             case 2:
                 return p.LocalPosition.x < -0.5f * x && p.LocalPosition.x > -1.5f * x && Mathf.Abs(Mathf.Abs(p.LocalPosition.z / x + 0.2f) - 1) < 0.1f;

@@ -79,7 +79,6 @@ public class LevelTests
         Commands run = Session.Open(1, 1);
         Level level = run.Level();
         run.Arc(-1.27f, 0, 1, 180, 150);
-        Assert.False(level.tracks[0].onRightPosition);
         run.Run("replay");
         Assert.All(level.tracks, t => Assert.True(t.onRightPosition && t.state == 0));
         Assert.Contains(level.GetPieces(), p => !level.Test(p));

@@ -72,10 +72,9 @@ namespace UnityEngine
         /// <summary> Nothing is drawn, so the shader is not kept. </summary>
         public Material(Shader shader) { }
 
-        public Color color { get => GetColor("_Color"); set => SetColor("_Color", value); }
+        public Color color { get => values.TryGetValue("_Color", out object v) ? (Color)v : Color.white; set => SetColor("_Color", value); }
 
         public void SetColor(string name, Color value) { values[name] = value; }
-        public Color GetColor(string name) => values.TryGetValue(name, out object v) ? (Color)v : Color.white;
         public void SetFloat(string name, float value) { values[name] = value; }
         public void SetVector(string name, Vector4 value) { values[name] = value; }
     }

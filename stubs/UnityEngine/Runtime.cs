@@ -9,7 +9,7 @@ using System.Reflection;
 
 namespace UnityEngine
 {
-    public enum KeyCode { None = 0, Escape = 27 }
+    public enum KeyCode { Escape = 27 }
 
     public static class Input
     {
@@ -114,7 +114,7 @@ namespace UnityEngine
                 Call(b, "Start");
             }
             foreach (MonoBehaviour b in Live())
-                if (b.enabled && b.gameObject.activeInHierarchy)
+                if (b.started && b.enabled && b.gameObject.activeInHierarchy)
                     Call(b, "Update");
             foreach (GameObject g in destroyed.Distinct().ToList())
                 g.Remove();
