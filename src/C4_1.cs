@@ -62,7 +62,7 @@ public class C4_1 : Level
             }
             else if (i < 20)
             {
-                // Ten points run the top edge from 3x down to -0.8x, with the outward normal +z.
+                // Ten points run the top edge from x down to -0.8x, with the outward normal +z.
                 face[i] = new Vector3(x * (15 - i) / 5, 0, Rx);
                 normal[i] = Vector3.forward;
             }
@@ -117,7 +117,7 @@ public class C4_1 : Level
             // The second pass turns the same rim into a wall coinHeight - dY deep, so after the dY
             // shift below, its base lies at coinHeight.
             vertices[i, 0] = vertices[i, 0] + (coinHeight - PuzzleFace.dY) * Vector3.down;
-            normals[i, 0] = normals[i, 1] = i < 15 ? new Vector3(-Mathf.Cos(a * i), 0, Mathf.Sin(a * i))
+            normals[i, 0] = normals[i, 1] = i < 15 ? new Vector3(-Mathf.Cos(a * i), 0, -Mathf.Sin(a * i))
                 : i < 45 ? new Vector3(Mathf.Cos(a * (i - 30)), 0, Mathf.Sin(a * (i - 30)))
                 : new Vector3(-Mathf.Cos(a * (i - 60)), 0, -Mathf.Sin(a * (i - 60)));
         }
@@ -161,7 +161,7 @@ public class C4_1 : Level
                                 : new Vector3(x - (R + r) * Mathf.Cos(_b * (40 - i)), 0, -(R + r) * Mathf.Sin(_b * (40 - i)));
             vertices[i, 1] = vertices[i, 0] + (coinHeight - PuzzleFace.dY) * Vector3.down;
             normals[i, 0] = i < 5 ? new Vector3(Mathf.Cos(_b * -i), 0, Mathf.Sin(_b * -i))
-                : i < 35 ? new Vector3(Mathf.Cos(_a * (i - 20)), 0, Mathf.Sin(_a * (i - 20)))
+                : i < 35 ? new Vector3(-Mathf.Cos(_a * (i - 20)), 0, -Mathf.Sin(_a * (i - 20)))
                 : new Vector3(Mathf.Cos(_b * (40 - i)), 0, Mathf.Sin(_b * (40 - i)));
             normals[i, 1] = normals[i, 0];
         }
