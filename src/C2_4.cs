@@ -11,7 +11,7 @@ public class C2_4 : Level
     /// x2 is the golden ratio and x its square root, so R, R*x, R*x2 and R*x3 form a geometric
     /// series; R is chosen so the largest track radius R*x3 equals 1.6.
     /// </summary>
-    static readonly float sqrt5 = Mathf.Sqrt(5), x2 = (sqrt5 + 1) / 2, x = Mathf.Sqrt(x2), x3 = x2 * x, R = 1.6f / x3;
+    static readonly float x2 = (sqrt5 + 1) / 2, x = Mathf.Sqrt(x2), x3 = x2 * x, R = 1.6f / x3;
     /// <summary>
     /// Track i sits at dx + d*x^i, so neighbouring circles are spaced in the same ratio as their
     /// radii; dx shifts the whole chain left to fit the board.

@@ -137,7 +137,7 @@ public class C3_1 : Level
         Vector3[] normals = new Vector3[21];
         // The arc spans 21 points over pi minus atan(2*sqrt(3)), centred on +Z, with i = 10 at the
         // top.
-        float X = 1.3f * R, A = (3.1415926535898f - Mathf.Atan(Tools.sqrt3 * 2)) / 10;
+        float X = 1.3f * R, A = (Mathf.PI - Mathf.Atan(Tools.sqrt3 * 2)) / 10;
         for (int i = 0; i < 21; i++)
         {
             vertices[i] = new Vector3(X * -Mathf.Sin(A * (i - 10)), 0, X * Mathf.Cos(A * (i - 10)));

@@ -108,11 +108,10 @@ public class C3_2 : Level
         for (int i = 0; i < 6; i++)
         {
             face[i] = new Vector3(x + Rx * Mathf.Sin(angle * (5 - i)), 0, Rx * Mathf.Cos(angle * (5 - i)));
-            // 0.31415927 is pi/10, so the normals fan in fixed 18 degree steps and do not track
-            // the vertex angle.
-            normal[i] = new Vector3(Mathf.Sin(0.31415927f * (5 - i)), 0, Mathf.Cos(0.31415927f * (5 - i)));
+            // The normals fan in fixed pi/10 (18 degree) steps and do not track the vertex angle.
+            normal[i] = new Vector3(Mathf.Sin(Mathf.PI / 10 * (5 - i)), 0, Mathf.Cos(Mathf.PI / 10 * (5 - i)));
             face[i + 6] = new Vector3(-x + Rx * Mathf.Sin(angle * -i), 0, Rx * Mathf.Cos(angle * -i));
-            normal[i + 6] = new Vector3(Mathf.Sin(0.31415927f * -i), 0, Mathf.Cos(0.31415927f * -i));
+            normal[i + 6] = new Vector3(Mathf.Sin(Mathf.PI / 10 * -i), 0, Mathf.Cos(Mathf.PI / 10 * -i));
         }
         Mesh tmp = PuzzleFace.CurveOutsideMeshNoRing(face, normal);
         instances[0] = new CombineInstance { mesh = tmp, transform = Matrix4x4.identity };

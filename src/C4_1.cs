@@ -2,7 +2,7 @@ using UnityEngine;
 public class C4_1 : Level
 {
     static readonly float R = 1.6f,
-                        r = R * Mathf.Sin(0.19634955f),
+                        r = R * Mathf.Sin(Mathf.PI / 16),
                         x = R / Tools.sqrt2,
                         coinHeight = r / 3;
     public C4_1()
@@ -48,7 +48,7 @@ public class C4_1 : Level
     static void SetFaceAndLogo()
     {
         float Rx = 1.3f * R;
-        float c = Mathf.Sin(0.19634955f);
+        float c = Mathf.Sin(Mathf.PI / 16);
         Vector3[] face = new Vector3[60];
         Vector3[] normal = new Vector3[60];
         for (int i = 0; i < face.Length; i++)
@@ -92,7 +92,7 @@ public class C4_1 : Level
         Vector3[,] vertices = new Vector3[60, 2], normals = new Vector3[60, 2];
         // a splits the outer track rim into 15-step arcs ending where the two R + r circles cross;
         // the pi/2 term adds the upper quarter turn.
-        float a = (1.5707964f + Mathf.Asin(1 / Tools.sqrt2 / (1 + c))) / 15;
+        float a = (Mathf.PI / 2 + Mathf.Asin(1 / Tools.sqrt2 / (1 + c))) / 15;
         // b splits the inner R - r arc into five steps up to where the two inner circles meet.
         float b = Mathf.Acos(1 / Tools.sqrt2 / (1 - c)) / 5;
         // _a and _b do the same for the crossings of an inner circle with the other ring's outer

@@ -146,6 +146,6 @@ internal static class Tools
     public static float GetA(float x, float y)
     {
         // Degrees within (-180, 180].
-        return Mathf.Atan2(y, x)*180/Mathf.PI;
+        return Mathf.Atan2(y, x) * Mathf.Rad2Deg;
     }
 }
