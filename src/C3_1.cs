@@ -22,10 +22,9 @@ public class C3_1 : Level
         colors = new Color[] { new Color(1, 0.5f, 0), new Color(0, 1, 0.5f), new Color(0.5f, 0, 1), Color.white };
 
         orbits = new Orbit[4];
-        // Ground and white are fetched from the Menu on the main camera, so both must exist before
-        // this constructor runs.
+        // Ground is fetched from the Menu on the main camera, so it must exist before this
+        // constructor runs.
         Transform Ground = Camera.main.GetComponent<Menu>().ground.transform;
-        Sprite white = Camera.main.GetComponent<Menu>().white;
 
         Init_L2C2_Orbit(0, R, new int[] { 2, 6, 8, 13 }, new Vector4[]
         {

@@ -27,7 +27,6 @@ public class C3_2 : Level
         };
         orbits = new Orbit[3];
         Transform ground = Camera.main.GetComponent<Menu>().ground.transform;
-        Sprite white = Camera.main.GetComponent<Menu>().white;
         // The 14 defaultPoss entries are assigned by index below, so this orbit must build exactly
         // 14 pieces or the loop overruns the array.
         Init_LC2_Orbit(0, R * Tools.sqrt2, new int[] { 2, 4, 6, 8, 10, 12, 14 }, new Vector4[] { new Vector4(-0.6f, 0, Tools.sqrt2 / 2, 1), new Vector4(1, 0, -0.1f, 1) }, pairedColors);

@@ -143,8 +143,8 @@ public abstract class Level
             mats[i].SetColor("_Color", color2[i].Item1);
             mats[i].SetColor("_Color2", color2[i].Item2);
             mats[i].SetFloat("_Line", .01f / size);
-            mats[i].SetVector($"_C1", shaderInfo[0]);
-            mats[i].SetVector($"_L1", shaderInfo[1]);
+            mats[i].SetVector("_C1", shaderInfo[0]);
+            mats[i].SetVector("_L1", shaderInfo[1]);
             mats[i].SetFloat("_Glossiness", .3f);
             mats[i].SetFloat("_Metallic", .3f);
         }
@@ -195,10 +195,10 @@ public abstract class Level
             mats[i] = new Material(Shader.Find("Custom/L2C2"));
             mats[i].SetColor("_Color", colors[i]);
             mats[i].SetFloat("_Line", .01f / size);
-            mats[i].SetVector($"_C1", shaderInfo[0]);
-            mats[i].SetVector($"_C2", shaderInfo[1]);
-            mats[i].SetVector($"_L1", shaderInfo[2]);
-            mats[i].SetVector($"_L2", shaderInfo[3]);
+            mats[i].SetVector("_C1", shaderInfo[0]);
+            mats[i].SetVector("_C2", shaderInfo[1]);
+            mats[i].SetVector("_L1", shaderInfo[2]);
+            mats[i].SetVector("_L2", shaderInfo[3]);
             mats[i].SetFloat("_Glossiness", .3f);
             mats[i].SetFloat("_Metallic", .3f);
         }

@@ -153,10 +153,9 @@ public class MainGame : MonoBehaviour
         {
             if (touchTrackId >= 0)
             {
-                bool b = game.tracks[touchTrackId].MoveEnd(chosenPieces);
                 // Solved is checked only when MoveEnd reports true and only outside free mode, so
                 // experimenting never awards a star.
-                if (b && !discoveryMode && game.GetPieces().All(p => game.Test(p)))
+                if (game.tracks[touchTrackId].MoveEnd(chosenPieces) && !discoveryMode && game.GetPieces().All(p => game.Test(p)))
                     GameOver();
             }
             touchTrackId = -1;

@@ -179,7 +179,7 @@ public static class PuzzleFace
     {
         var face = GameObject.Find("face");
         var ia = CurveInsideMesh(p);
-        (face.GetComponent<MeshCollider>()).sharedMesh = ia;
+        face.GetComponent<MeshCollider>().sharedMesh = ia;
         CombineInstance[] cismb = new CombineInstance[2];
 
         cismb[0].mesh = ia;
@@ -192,7 +192,7 @@ public static class PuzzleFace
         var mesh = new Mesh();
         mesh.CombineMeshes(cismb);
 
-        (face.GetComponent<MeshFilter>()).mesh = mesh;
+        face.GetComponent<MeshFilter>().mesh = mesh;
         face.transform.Find("logo").localPosition = logoPos;
     }
 
@@ -202,7 +202,7 @@ public static class PuzzleFace
 
         var f1 = RectMesh(width, height);
 
-        (face.GetComponent<MeshCollider>()).sharedMesh = f1;
+        face.GetComponent<MeshCollider>().sharedMesh = f1;
         
         // Seven rim points per corner, 4 corners = 28. Each corner repeats one position while its
         // normal sweeps 90 degrees in 15-degree steps, which rounds the rim around a sharp corner.
@@ -232,7 +232,7 @@ public static class PuzzleFace
         mesh.CombineMeshes(cismb);
         mesh.Optimize(); // fix batch problem
 
-        (face.GetComponent<MeshFilter>()).mesh = mesh;
+        face.GetComponent<MeshFilter>().mesh = mesh;
         // Places the logo 0.5 in from the +x edge and 0.4 in from the -z edge.
         face.transform.Find("logo").localPosition =  
             new Vector3(width/2-0.5f,0,0.4f -height/2);

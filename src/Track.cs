@@ -115,7 +115,7 @@ public class Circle : Track
 		if (Mathf.Abs(delta) < 15)
 		{
 			foreach (Transform t in ts)
-				t.RotateAround(t.transform.parent.TransformPoint(center), Vector3.down, delta);
+				t.RotateAround(t.parent.TransformPoint(center), Vector3.down, delta);
 			state = Mathf.Round(state / p) * p;
 			onRightPosition = true; return true;
 		}
@@ -164,7 +164,7 @@ public class Ring : Track
 		if (Mathf.Abs(delta) < 15)
 		{
 			foreach (Transform t in ts)
-				t.RotateAround(t.transform.parent.TransformPoint(center), Vector3.down, delta);
+				t.RotateAround(t.parent.TransformPoint(center), Vector3.down, delta);
 			state = Mathf.Round(state / p) * p;
 			onRightPosition = true;
 			return true;
@@ -347,7 +347,7 @@ public class Curve : Track
 
 		// The z offset is scaled by ratio, so an elliptical track reads as a circle. One full turn
 		// advances the parameter by period.
-		float delta = Tools.DeltaAngle(new Vector3(from.x - center.x, 0, (from.z - center.z) * ratio), new Vector3(to.x - center.x, 0, (to.z - center.z) * ratio)) / 360 * (period / 1);
+		float delta = Tools.DeltaAngle(new Vector3(from.x - center.x, 0, (from.z - center.z) * ratio), new Vector3(to.x - center.x, 0, (to.z - center.z) * ratio)) / 360 * period;
 
 		int j = -1;
 		foreach (Transform t in ts)
