@@ -70,7 +70,7 @@ public class C2_3 : Level
         {
             int add = UnityEngine.Random.Range(0, 4);
             // Only LocalPosition is changed. Rotation is not reassigned here.
-            for (int i = 0; i < 4; i++) orbits[0].pieces[i].LocalPosition = orbits[0].pieces[(i + add) % 4].defaultPos.Item1;
+            for (int i = 0; i < 4; i++) orbits[0].pieces[i].LocalPosition = orbits[0].pieces[(i + add) % 4].defaultPos.pos;
         };
         orbits[0].InitDefaultState(Test,
             Orbit.FromCircle(tracks[4] as Circle, x * Tools.sqrt2, 45f));

@@ -225,9 +225,9 @@ public class C4_2 : Level {
             normals2[i, 0] = new Vector3(Mathf.Sin(deg1 * (5 - i)), 0f, Mathf.Cos(deg1 * (5 - i)));
             normals2[i, 1] = normals2[i,0];
         }
-        Mesh x1_ = PuzzleFace.ParamMesh(vertices2, normals2);
-        combine[1] = new CombineInstance { mesh = x1_, transform = Matrix4x4.Translate(PuzzleFace.dY * Vector3.down) };
-        combine[2] = new CombineInstance { mesh = x1_, transform = Matrix4x4.TRS(PuzzleFace.dY * Vector3.down, Quaternion.identity, new Vector3(1f, 1f, -1f)) };
+        Mesh outer_wall = PuzzleFace.ParamMesh(vertices2, normals2);
+        combine[1] = new CombineInstance { mesh = outer_wall, transform = Matrix4x4.Translate(PuzzleFace.dY * Vector3.down) };
+        combine[2] = new CombineInstance { mesh = outer_wall, transform = Matrix4x4.TRS(PuzzleFace.dY * Vector3.down, Quaternion.identity, new Vector3(1f, 1f, -1f)) };
 
         for (int i = 0; i < 11; i++) {
             vertices2[i,0] = vertices2[i,1];
@@ -235,9 +235,9 @@ public class C4_2 : Level {
             normals2[i,0] = normals2[i,1] = Vector3.up;
         }
 
-        Mesh x2_ = PuzzleFace.ParamMesh(vertices2, normals2);
-        combine[3] = new CombineInstance { mesh = x2_, transform = Matrix4x4.Translate(PuzzleFace.dY * Vector3.down) };
-        combine[4] = new CombineInstance { mesh = x2_, transform = Matrix4x4.TRS(PuzzleFace.dY * Vector3.down, Quaternion.identity, new Vector3(1f, 1f, -1f)) };
+        Mesh floor = PuzzleFace.ParamMesh(vertices2, normals2);
+        combine[3] = new CombineInstance { mesh = floor, transform = Matrix4x4.Translate(PuzzleFace.dY * Vector3.down) };
+        combine[4] = new CombineInstance { mesh = floor, transform = Matrix4x4.TRS(PuzzleFace.dY * Vector3.down, Quaternion.identity, new Vector3(1f, 1f, -1f)) };
 
         for (int i = 0; i < 11; i++) {
             vertices2[i, 0] = vertices2[i, 1];
@@ -245,9 +245,9 @@ public class C4_2 : Level {
             normals2[i,0] = normals2[i,1] = new Vector3(- Mathf.Sin(deg3 * (5 - i)), 0f, -Mathf.Cos(deg3 * (5 - i)));
         }
 
-        Mesh x3_ = PuzzleFace.ParamMesh(vertices2, normals2);
-        combine[5] = new CombineInstance { mesh = x3_, transform = Matrix4x4.Translate(PuzzleFace.dY * Vector3.down) };
-        combine[6] = new CombineInstance { mesh = x3_, transform = Matrix4x4.TRS(PuzzleFace.dY * Vector3.down, Quaternion.identity, new Vector3(1f, 1f, -1f)) };
+        Mesh inner_wall = PuzzleFace.ParamMesh(vertices2, normals2);
+        combine[5] = new CombineInstance { mesh = inner_wall, transform = Matrix4x4.Translate(PuzzleFace.dY * Vector3.down) };
+        combine[6] = new CombineInstance { mesh = inner_wall, transform = Matrix4x4.TRS(PuzzleFace.dY * Vector3.down, Quaternion.identity, new Vector3(1f, 1f, -1f)) };
 
         for (int i = 0; i < 11; i++) {
             vertices2[i,0] = vertices2[i,1];
@@ -255,9 +255,9 @@ public class C4_2 : Level {
             normals2[i,0] = normals2[i,1] = Vector3.up;
         }
 
-        Mesh x4_ = PuzzleFace.ParamMesh(vertices2, normals2);
-        combine[7] = new CombineInstance { mesh = x4_, transform = Matrix4x4.Translate(PuzzleFace.dY * Vector3.down) };
-        combine[8] = new CombineInstance { mesh = x4_, transform = Matrix4x4.TRS(PuzzleFace.dY * Vector3.down, Quaternion.identity, new Vector3(1f, 1f, -1f)) };
+        Mesh top = PuzzleFace.ParamMesh(vertices2, normals2);
+        combine[7] = new CombineInstance { mesh = top, transform = Matrix4x4.Translate(PuzzleFace.dY * Vector3.down) };
+        combine[8] = new CombineInstance { mesh = top, transform = Matrix4x4.TRS(PuzzleFace.dY * Vector3.down, Quaternion.identity, new Vector3(1f, 1f, -1f)) };
 
         Mesh all = new Mesh();
         all.CombineMeshes(combine);

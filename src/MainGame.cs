@@ -66,10 +66,10 @@ public class MainGame : MonoBehaviour
             game.Solve();
         else
         {
-            int tim = -1;
+            int i = -1;
             foreach (Piece piece in game.GetPieces())
             {
-                (piece.LocalPosition, piece.LocalRotation) = tmpPoss[++tim];
+                (piece.LocalPosition, piece.LocalRotation) = tmpPoss[++i];
             }
         }
         foreach (Track track in game.tracks)

@@ -24,7 +24,7 @@ public class Orbit
             foreach ((Vector3, Quaternion) t in ts)
             {
                 foreach (Piece p in plan)
-                    if (Tools.IsClose(t.Item1, p.defaultPos.Item1)) goto next;
+                    if (Tools.IsClose(t.Item1, p.defaultPos.pos)) goto next;
                 foreach (Piece p in left)
                 {
                     p.LocalPosition = t.Item1;
@@ -77,24 +77,24 @@ public class Orbit
         int[] tr = Tools.GetScr(pieces.Count);
         for (int i = 0; i < pieces.Count; ++i)
         {
-            pieces[i].LocalPosition = pieces[tr[i]].defaultPos.Item1;
-            pieces[i].LocalRotation = pieces[tr[i]].defaultPos.Item2;
+            pieces[i].LocalPosition = pieces[tr[i]].defaultPos.pos;
+            pieces[i].LocalRotation = pieces[tr[i]].defaultPos.rot;
         }
     }
     public void SelfRotScramble()
     {
         foreach (Piece p in pieces)
         {
-            p.LocalPosition = p.defaultPos.Item1;
-            p.LocalRotation = p.defaultPos.Item2 * Quaternion.Euler(0, 0, UnityEngine.Random.Range(0, sym) * 360f / sym);
+            p.LocalPosition = p.defaultPos.pos;
+            p.LocalRotation = p.defaultPos.rot * Quaternion.Euler(0, 0, UnityEngine.Random.Range(0, sym) * 360f / sym);
         }
     }
     public void Solve()
     {
         foreach (Piece p in pieces)
         {
-            p.LocalPosition = p.defaultPos.Item1;
-            p.LocalRotation = p.defaultPos.Item2;
+            p.LocalPosition = p.defaultPos.pos;
+            p.LocalRotation = p.defaultPos.rot;
         }
     }
 }

@@ -178,19 +178,19 @@ public static class PuzzleFace
     public static void SetCurveFaceAndLogo(Vector3[] p, Vector3[] n,Vector3 logoPos)
     {
         var face = GameObject.Find("face");
-        var ia = CurveInsideMesh(p);
-        face.GetComponent<MeshCollider>().sharedMesh = ia;
-        CombineInstance[] cismb = new CombineInstance[2];
+        var inside = CurveInsideMesh(p);
+        face.GetComponent<MeshCollider>().sharedMesh = inside;
+        CombineInstance[] combine = new CombineInstance[2];
 
-        cismb[0].mesh = ia;
+        combine[0].mesh = inside;
         // The visible top is lowered by dY so it meets the rim's upper edge.
-        cismb[0].transform = Matrix4x4.Translate(dY * Vector3.down);
+        combine[0].transform = Matrix4x4.Translate(dY * Vector3.down);
 
-        cismb[1].mesh = CurveOutsideMesh(p, n);
-        cismb[1].transform = Matrix4x4.identity;
+        combine[1].mesh = CurveOutsideMesh(p, n);
+        combine[1].transform = Matrix4x4.identity;
 
         var mesh = new Mesh();
-        mesh.CombineMeshes(cismb);
+        mesh.CombineMeshes(combine);
 
         face.GetComponent<MeshFilter>().mesh = mesh;
         face.transform.Find("logo").localPosition = logoPos;
@@ -200,9 +200,9 @@ public static class PuzzleFace
     {
         GameObject face = GameObject.Find("face");
 
-        var f1 = RectMesh(width, height);
+        var rect = RectMesh(width, height);
 
-        face.GetComponent<MeshCollider>().sharedMesh = f1;
+        face.GetComponent<MeshCollider>().sharedMesh = rect;
         
         // Seven rim points per corner, 4 corners = 28. Each corner repeats one position while its
         // normal sweeps 90 degrees in 15-degree steps, which rounds the rim around a sharp corner.
@@ -220,16 +220,16 @@ public static class PuzzleFace
         }
 
         var cOut = CurveOutsideMesh(ps, ns);
-        CombineInstance[] cismb = new CombineInstance[2];
+        CombineInstance[] combine = new CombineInstance[2];
 
-        cismb[0].mesh = f1;
-        cismb[0].transform = Matrix4x4.Translate(dY * Vector3.down);
+        combine[0].mesh = rect;
+        combine[0].transform = Matrix4x4.Translate(dY * Vector3.down);
 
-        cismb[1].mesh = cOut;
-        cismb[1].transform = Matrix4x4.identity;
+        combine[1].mesh = cOut;
+        combine[1].transform = Matrix4x4.identity;
 
         var mesh = new Mesh();
-        mesh.CombineMeshes(cismb);
+        mesh.CombineMeshes(combine);
         mesh.Optimize(); // fix batch problem
 
         face.GetComponent<MeshFilter>().mesh = mesh;
